@@ -147,7 +147,7 @@ namespace UnityEngine
         /// </summary>
         public void Invoke (string methodName, float time)
         {
-            Engine.Invokes.Add(new KeyValuePair<MonoBehaviour, string>(this, methodName), time);
+            Engine.Invokes[new KeyValuePair<MonoBehaviour, string>(this, methodName)] = Time.time + time;
         }
     }
 
@@ -261,15 +261,7 @@ namespace UnityEngine
     {
         public float r, g, b, a;
 
-        public Color (float r, float g, float b, float a = 1)
-        {
-            this.r = r;
-            this.g = g;
-            this.b = b;
-            this.a = a;
-        }
-
-        public static Color red => new Color(1, 0, 0);
+        public static Color red => new Color { r = 1, a = 1 };
     }
 
     public struct Vector3
@@ -350,6 +342,7 @@ namespace UnityEngine
 
     public static class Time
     {
+        public static float time;
         public static float deltaTime;
         public static float timeScale = 1;
     }
@@ -448,6 +441,7 @@ namespace UnityEngine
         public static void Frame (float seconds)
         {
             Time.deltaTime = seconds * Time.timeScale;
+            Time.time += Time.deltaTime;
             int load = Loads;
             foreach (MonoBehaviour script in Scripts().Where(s => !s.started))
             {
@@ -469,7 +463,7 @@ namespace UnityEngine
             }
             foreach (KeyValuePair<MonoBehaviour, string> invoke in Invokes.Keys.ToList())
             {
-                if (load == Loads && (Invokes[invoke] -= Time.deltaTime) <= 0)
+                if (load == Loads && Invokes[invoke] <= Time.time)
                 {
                     Invokes.Remove(invoke);
                     if (Objects.Contains(invoke.Key.gameObject))

@@ -269,7 +269,9 @@ public class JobTests
         Shown("EvadeUI");
         Hidden("TimeBar", "PauseButton");
         Assert.False(Game.IsGameStarted);
-        Run("click StartEvading");
+        Run("click HideEvadeUI");
+        Hidden("EvadeUI");
+        Run("click ShowEvadeUI", "click StartEvading");
         Assert.True(Game.isGameComplete);
         Hidden("EvadeUI", "Controls1");
     }
