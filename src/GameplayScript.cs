@@ -272,7 +272,7 @@ public class GameplayScript : MonoBehaviour
 
     void StartFromCheckPoint()
     {
-        GameObject checkPoint=FindObjectOfType<CheckPointScript>().gameObject;
+        CheckPointScript checkPoint=FindObjectOfType<CheckPointScript>();
         // The checkpoint is used only in "Gameplay1".
         if (Application.loadedLevelName == "Gameplay1" && checkPoint!=null)
         {
@@ -313,8 +313,7 @@ public class GameplayScript : MonoBehaviour
 
     public void ShowPauseDialog()
     {
-        // The pause dialog shows the controls too, like the hide path.
-        ShowControls();
+        HideControls();
         pauseDialog.SetActive(true);
     }
 
@@ -511,9 +510,9 @@ public class GameplayScript : MonoBehaviour
     }
  
     /// <summary>
-    /// Lowercase name, so Unity does not call this as a message; it runs only if invoked directly.
+    /// Called by the engine when the application pauses (true) or comes back (false).
     /// </summary>
-    void onApplicationPause(bool isPaused)
+    void OnApplicationPause(bool isPaused)
     {
         GssAdSdk.MelrovikAds.onApplicationPause(isPaused);
     }

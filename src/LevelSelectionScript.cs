@@ -50,7 +50,7 @@ public class LevelSelectionScript : MonoBehaviour
         GssAdSdk.MelrovikAds.onApplicationQuit();
     }
  
-    void onApplicationPause(bool isPaused)
+    void OnApplicationPause(bool isPaused)
     {
         GssAdSdk.MelrovikAds.onApplicationPause(isPaused);
     }
