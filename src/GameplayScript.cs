@@ -276,7 +276,7 @@ public class GameplayScript : MonoBehaviour
         // The checkpoint is used only in "Gameplay1".
         if (Application.loadedLevelName == "Gameplay1" && checkPoint!=null)
         {
-            checkPoint.GetComponent<CheckPointScript>().StartFromCheckPoint();
+            checkPoint.StartFromCheckPoint();
         }
     }
 
