@@ -139,7 +139,7 @@ public class DropPassenger : MonoBehaviour
 
     void OnTriggerEnter(Collider other)
     {
-        if ((other.collider).tag.Equals("Car"))
+        if (other.tag.Equals("Car"))
         {
             startFilling = true;
         }
@@ -147,7 +147,7 @@ public class DropPassenger : MonoBehaviour
 
     void OnTriggerExit(Collider other)
     {
-        if ((other.collider).tag.Equals("Car"))
+        if (other.tag.Equals("Car"))
         {
             startFilling = false;
             parkingfill.fillAmount=0;

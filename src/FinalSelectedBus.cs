@@ -64,7 +64,7 @@ public class FinalSelectedBus : MonoBehaviour
             int sb = PlayerPrefs.GetInt("Selected Bus", 1);
             if(sb==1)
             {
-               ((HingeJoint)back.GetComponent<HingeJoint>()).anchor = new Vector3(-0.42f, 0f, 6.59f);
+               back.GetComponent<HingeJoint>().anchor = new Vector3(-0.42f, 0f, 6.59f);
                 Truck1.SetActive(true);
                 TruckBack1.SetActive(true);
                 HideExtraWheels();
@@ -90,7 +90,7 @@ public class FinalSelectedBus : MonoBehaviour
             }
             else if (sb == 3)
             {
-                ((HingeJoint)back.GetComponent<HingeJoint>()).anchor = new Vector3(-0.42f, 0f, 6.59f);
+                back.GetComponent<HingeJoint>().anchor = new Vector3(-0.42f, 0f, 6.59f);
                 // Trucks 1 and 3 share the same hinge anchor and van position; trucks 2 and 4
                 // share the offsets below.
                 Truck3.SetActive(true);

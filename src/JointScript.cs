@@ -24,7 +24,7 @@ public class JointScript : MonoBehaviour
     /// </summary>
     void OnTriggerEnter(Collider other)
     {
-        if ((other.collider).tag.Equals("Joint") && isJoint == false)
+        if (other.tag.Equals("Joint") && isJoint == false)
         {
             int status = PlayerPrefs.GetInt("CheckPointStatus");
             if (status != 1)
@@ -54,7 +54,7 @@ public class JointScript : MonoBehaviour
         FindObjectOfType<GameplayScript>().objectiveText.text = "Drive Oil Tanker to it's Destination";
         FindObjectOfType<GameplayScript>().isTrailerAttached = true;
 
-        Destroy(GameObject.Find("Chekpoint").gameObject);
+        Destroy(GameObject.Find("Chekpoint"));
         // Forces isForward to false first, so the toggle below always ends in forward gear.
         FindObjectOfType<GameplayScript>().isForward = false;
         FindObjectOfType<GameplayScript>().GearButtonClicked();

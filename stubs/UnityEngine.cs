@@ -106,7 +106,6 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
         public string tag => gameObject.tag;
-        public Collider collider => gameObject.collider;
         public Camera camera => gameObject.camera;
         public AudioSource audio => gameObject.audio;
         public Animation animation => gameObject.animation;
