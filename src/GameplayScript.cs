@@ -169,7 +169,6 @@ public class GameplayScript : MonoBehaviour
         print("GameplayScript");
         isGameComplete = false;
         ShowObjectiveDialog();
-        int currentlevel=PlayerPrefs.GetInt("CurrentLevel",1);
         print("GameStart : "+PlayerPrefs.GetInt("TotalLevelsUnlocked",1));
         // A restart after the trailer was attached resumes at the checkpoint.
         if (PlayerPrefs.GetInt("CheckPointStatus") == 1)
