@@ -339,8 +339,8 @@ public class GameplayScript : MonoBehaviour
         GameObject.Find("AlarmingSound").audio.volume = 0;
         FindObjectOfType<AllEngineSounds>().DisableAllSounds();
         HideControls();
-        foreach(GameObject vr in bars){
-            vr.SetActive(false);
+        foreach(GameObject bar in bars){
+            bar.SetActive(false);
         }
         LevelCompleteDialog.SetActive(true);
     }
